@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MessageDlg : ConfirmDlg 
+{
+    protected override void OnConfirm()
+    {
+        Hide();
+    }	
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public  class RankObj
+{
+    public String name { get; set; }
+    public int score { get; set; }
+}
