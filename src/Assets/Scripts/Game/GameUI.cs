@@ -310,7 +310,7 @@ public class GameUI : BaseUI
 
     public void PauseOnClick()
     {
-        if (Game.Instance.NowGameState != Game.GameState.Drive && Game.Instance.NowGameState != Game.GameState.WaitSpecialModel && Game.Instance.NowGameState != Game.GameState.SpecialModel)
+        if (Game.Instance.NowGameState != Game.GameState.Run && Game.Instance.NowGameState != Game.GameState.WaitSpecialModel && Game.Instance.NowGameState != Game.GameState.SpecialModel)
             return;
 
         Global.m_gamePause = true;

@@ -50,8 +50,8 @@ public class GravitySensorControl : ControlInput {
         }
         else
         {
-            leftInput.inputValue = 0;
-            rightInput.inputValue = 0;
+            if (!leftInput.isPressed) leftInput.inputValue = 0;
+            if (!rightInput.isPressed) rightInput.inputValue = 0;
         }
     }
 }
