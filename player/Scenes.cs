@@ -179,63 +179,6 @@ public static class Scenes
 
     static void BuildGame()
     {
-        GameObject camera = Obj("MainCamera", null, 0, 3, -6);
-        camera.tag = "MainCamera";
-        camera.transform.eulerAngles = new Vector3(15, 0, 0);
-        var game = camera.AddComponent<Game>();
-        game.cameraSet = new Game.CameraSet { sceneCamera = camera.AddComponent<Camera>() };
-
-        GameObject sceneGo = Obj("GameScene");
-        var scene = sceneGo.AddComponent<GameScene>();
-        scene.roadHalfSize = GlobalOld.ROAD_HALF_SIZE;
-        scene.warnningLine = GlobalOld.WARNNING_LINE;
-        scene.minSceneLoop = GlobalOld.MIN_SCENE_LOOP;
-        scene.maxSceneLoop = GlobalOld.MAX_SCENE_LOOP;
-        scene.maxSceneNum = 2;
-        scene.cameraWithSceneDis = 10;
-        scene.checkPointPrefabs = new List<GameObject> { CheckPoint, CheckPoint };
-        var roads = new List<SceneObject>();
-        for (int i = 0; i < 4; i++)
-        {
-            var road = Obj("Road" + i, sceneGo.transform).AddComponent<SceneObject>();
-            road.idx = i % 2;
-            road.sceneLength = 100;
-            roads.Add(road);
-        }
-        scene.scenes = roads.ToArray();
-
-        var npcs = Obj("NpcCarManager").AddComponent<NpcCarManager>();
-        npcs.npcCarWithPos = 80;
-        npcs.npcCarGenerateIntervalDis = 40;
-        npcs.npcCarGenerateNum = 1;
-        npcs.npcCarGenerateProbability = 0.7f;
-        npcs.npcCarGeneratePosX = new List<float>(GlobalOld.RANDOM_OBJ_POSX);
-        npcs.npcGoldCarPrefab = NpcGoldCar;
-
-        var items = Obj("ItemManager").AddComponent<ItemManager>();
-        items.itemGeneratePosX = new List<float>(GlobalOld.RANDOM_OBJ_POSX);
-        items.itemGenerateProbabilitys = new List<float> { 0.9f, 0.5f };
-        items.itemGenerateIntervalDis = 30;
-        items.itemWithPos = 80;
-        items.goldOverObstacleProbability = 0.5f;
-        float[] probability = { 0.2f, 0.35f, 0.03f, 0.06f, 0.06f, 0.05f, 0.08f, 0.09f, 0.08f };
-        int[] count = { 4, 20, 2, 2, 2, 2, 2, 2, 2 };
-        float[] reward = { 0, 10, 100, 0, 0, 0, 10, 0.25f, 0 };
-        items.items = new List<ItemManager.Item>();
-        for (int i = 0; i < 9; i++)
-        {
-            var type = (ItemControl.ItemType)i;
-            items.items.Add(new ItemManager.Item { name = type.ToString(), type = type, itemPrefab = Items[type], createNum = count[i], appearProbablity = probability[i], addReward = reward[i] });
-        }
-        items.specialModelItems = new List<ItemManager.Item>
-        {
-            new ItemManager.Item { name = "BigGold", type = ItemControl.ItemType.BigGold, itemPrefab = SpecialBigGold, createNum = 10, appearProbablity = 0.7f, addReward = 100 },
-            new ItemManager.Item { name = "Bomb", type = ItemControl.ItemType.Bomb, itemPrefab = SpecialBomb, createNum = 5, appearProbablity = 0.3f },
-        };
-        items.changeItems = new List<ItemManager.ChangeItem>();
-        for (int i = 1; i < Motos.Length; i++)
-            items.changeItems.Add(new ItemManager.ChangeItem { name = Motos[i].name, changeType = (Global.MotoType)i, appearProbablity = 1f / 3, changeTime = 10 });
-
         GameObject uiGo = Obj("GameUI");
         var ui = uiGo.AddComponent<GameUI>();
         Transform u = uiGo.transform;
@@ -310,7 +253,65 @@ public static class Scenes
         string[] skills = { "Eats the riders it runs into", "Jumps higher", "Rushes through riders and obstacles" };
         for (int i = 1; i < Motos.Length; i++)
             guide.animalSkillGuides.Add(new GuideDlg.AnimalSkill { animalType = (Global.MotoType)i, guideTransform = Label(Motos[i].name + "Guide", guideGo.transform, skills[i - 1]).transform });
+        foreach (GuideDlg.AnimalSkill skill in guide.animalSkillGuides) skill.guideTransform.gameObject.SetActive(false);
         guideGo.SetActive(false);
+
+        GameObject camera = Obj("MainCamera", null, 0, 3, -6);
+        camera.tag = "MainCamera";
+        camera.transform.eulerAngles = new Vector3(15, 0, 0);
+        var game = camera.AddComponent<Game>();
+        game.cameraSet = new Game.CameraSet { sceneCamera = camera.AddComponent<Camera>() };
+
+        GameObject sceneGo = Obj("GameScene");
+        var scene = sceneGo.AddComponent<GameScene>();
+        scene.roadHalfSize = GlobalOld.ROAD_HALF_SIZE;
+        scene.warnningLine = GlobalOld.WARNNING_LINE;
+        scene.minSceneLoop = GlobalOld.MIN_SCENE_LOOP;
+        scene.maxSceneLoop = GlobalOld.MAX_SCENE_LOOP;
+        scene.maxSceneNum = 2;
+        scene.cameraWithSceneDis = 10;
+        scene.checkPointPrefabs = new List<GameObject> { CheckPoint, CheckPoint };
+        var roads = new List<SceneObject>();
+        for (int i = 0; i < 4; i++)
+        {
+            var road = Obj("Road" + i, sceneGo.transform).AddComponent<SceneObject>();
+            road.idx = i % 2;
+            road.sceneLength = 100;
+            roads.Add(road);
+        }
+        scene.scenes = roads.ToArray();
+
+        var npcs = Obj("NpcCarManager").AddComponent<NpcCarManager>();
+        npcs.npcCarWithPos = 80;
+        npcs.npcCarGenerateIntervalDis = 40;
+        npcs.npcCarGenerateNum = 1;
+        npcs.npcCarGenerateProbability = 0.7f;
+        npcs.npcCarGeneratePosX = new List<float>(GlobalOld.RANDOM_OBJ_POSX);
+        npcs.npcGoldCarPrefab = NpcGoldCar;
+
+        var items = Obj("ItemManager").AddComponent<ItemManager>();
+        items.itemGeneratePosX = new List<float>(GlobalOld.RANDOM_OBJ_POSX);
+        items.itemGenerateProbabilitys = new List<float> { 0.9f, 0.5f };
+        items.itemGenerateIntervalDis = 30;
+        items.itemWithPos = 80;
+        items.goldOverObstacleProbability = 0.5f;
+        float[] probability = { 0.2f, 0.35f, 0.03f, 0.06f, 0.06f, 0.05f, 0.08f, 0.09f, 0.08f };
+        int[] count = { 4, 20, 2, 2, 2, 2, 2, 2, 2 };
+        float[] reward = { 0, 10, 100, 0, 0, 0, 10, 0.25f, 0 };
+        items.items = new List<ItemManager.Item>();
+        for (int i = 0; i < 9; i++)
+        {
+            var type = (ItemControl.ItemType)i;
+            items.items.Add(new ItemManager.Item { name = type.ToString(), type = type, itemPrefab = Items[type], createNum = count[i], appearProbablity = probability[i], addReward = reward[i] });
+        }
+        items.specialModelItems = new List<ItemManager.Item>
+        {
+            new ItemManager.Item { name = "BigGold", type = ItemControl.ItemType.BigGold, itemPrefab = SpecialBigGold, createNum = 10, appearProbablity = 0.7f, addReward = 100 },
+            new ItemManager.Item { name = "Bomb", type = ItemControl.ItemType.Bomb, itemPrefab = SpecialBomb, createNum = 5, appearProbablity = 0.3f },
+        };
+        items.changeItems = new List<ItemManager.ChangeItem>();
+        for (int i = 1; i < Motos.Length; i++)
+            items.changeItems.Add(new ItemManager.ChangeItem { name = Motos[i].name, changeType = (Global.MotoType)i, appearProbablity = 1f / 3, changeTime = 10 });
 
         AddGlobal();
         AddAudio(GameBG1);
