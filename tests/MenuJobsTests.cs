@@ -33,6 +33,16 @@ public class MenuJobsTests
     }
 
     [Fact]
+    public void AClickPlaysItsSoundThroughTheAudioManager()
+    {
+        using (var s = new PlayerSession())
+        {
+            string output = s.Run("click Main/option/Option\nslide OptionDlg/Sound 0.3\nclick OptionDlg/Back\n");
+            Assert.Contains("[audio] Click plays at volume 0.30", PlayerSession.After(output, "click OptionDlg/Back"));
+        }
+    }
+
+    [Fact]
     public void RankListsSavedScoresBestFirstAndHidesTheRest()
     {
         using (var s = new PlayerSession())
