@@ -9,7 +9,7 @@ public class PartsTests : IDisposable
 {
     public PartsTests()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "dm3d-parts.json"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PlayerSession.InProcessPrefs);
         Engine.Reset();
     }
     public void Dispose() { Engine.Reset(); }

@@ -8,7 +8,7 @@ public class RulesTests : IDisposable
 {
     public RulesTests()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(Path.GetTempPath(), "dm3d-rules.json"));
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PlayerSession.InProcessPrefs);
         Engine.Reset();
     }
 
