@@ -8,6 +8,7 @@ using static Assets;
 public static class Scenes
 {
     public const string Menu = "Menu_shu", Game = "Game_shu";
+    static readonly float[] MinSpeed = { 20, 22, 24, 26 }, MaxSpeed = { 40, 45, 50, 55 };
 
     public static void Register()
     {
@@ -56,13 +57,13 @@ public static class Scenes
         global.maxMotoTurnAngle = GlobalOld.MAX_CAR_TURN_ANGLE;
         global.singleNpcCarNum = 3;
         global.goalNumToSpecialModel = 2;
-        float[] min = { 20, 22, 24, 26 }, max = { 40, 45, 50, 55 }, acc = { 8, 10, 12, 14 };
+        float[] acc = { 8, 10, 12, 14 };
         global.motos = new List<Global.Moto>();
         for (int i = 0; i < Motos.Length; i++)
             global.motos.Add(new Global.Moto
             {
                 name = Motos[i].name, prefab = Motos[i], type = (Global.MotoType)i, price = GlobalOld.CAR_PRICE[i],
-                mass = GlobalOld.MY_CAR_MASS[i], drag = GlobalOld.MY_CAR_DRAG[i], minSpeed = min[i], maxSpeed = max[i], acc = acc[i],
+                mass = GlobalOld.MY_CAR_MASS[i], drag = GlobalOld.MY_CAR_DRAG[i], minSpeed = MinSpeed[i], maxSpeed = MaxSpeed[i], acc = acc[i],
             });
         global.npcCars = new List<Global.NpcCar>
         {
@@ -149,8 +150,7 @@ public static class Scenes
         foreach (GameObject moto in Motos)
         {
             int i = System.Array.IndexOf(Motos, moto);
-            float[] min = { 20, 22, 24, 26 }, max = { 40, 45, 50, 55 };
-            Label(moto.name, select.attributesPanel, string.Format("speed {0}-{1} M/S, skill {2}", min[i], max[i], moto.GetComponent<MotoControl>().mySkillType));
+            Label(moto.name, select.attributesPanel, string.Format("speed {0}-{1} M/S, skill {2}", MinSpeed[i], MaxSpeed[i], moto.GetComponent<MotoControl>().mySkillType));
         }
         select.showMotosContainer = container;
         Buttons(s, select, "BtnOnClick", "Back", "Rate", "Buy", "Play", "Box", "FreeCoin");

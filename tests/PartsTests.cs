@@ -234,6 +234,12 @@ public class PartsTests : IDisposable
         Engine.Run(0.3f);
         Assert.False(quit.gameObject.activeSelf);
         Assert.False(Engine.QuitRequested);
+        var log = new StringWriter();
+        TextWriter was = Console.Out;
+        Console.SetOut(log);
+        quit.OnBtnClick(new GameObject("moreBtn"));
+        Console.SetOut(was);
+        Assert.Contains("[RiseSdk] ShowMore", log.ToString());
         quit.OnBtnClick(new GameObject("confirmBtn"));
         Assert.True(Engine.QuitRequested);
     }
