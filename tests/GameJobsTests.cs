@@ -62,7 +62,9 @@ public class GameJobsTests
             Assert.Contains("[audio] collision plays", output);
             Assert.Contains("WatchAdDlg\n    Yes\n    No", After(output, "show /GameUI/GameDlg"));
             Assert.Contains("[RiseSdk] ShowRewardAd(300)", output);
-            Assert.NotEqual(After(output, "run 2"), output.Substring(output.IndexOf("> show /GameUI/Title/Distance")));
+            string before = After(output.Substring(0, output.LastIndexOf("> show /GameUI/Title/Distance")), "show /GameUI/Title/Distance");
+            Assert.Contains("Distance \"", before);
+            Assert.NotEqual(before, After(output, "show /GameUI/Title/Distance"));
         }
     }
 

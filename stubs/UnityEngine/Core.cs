@@ -31,7 +31,7 @@ namespace UnityEngine
             GameObject src = original as GameObject ?? ((Component)original).gameObject;
             GameObject copy = Cloner.Clone(src);
             copy.name = src.name + "(Clone)";
-            Engine.Activate(copy);
+            Engine.Refresh(copy);
             return original is GameObject ? copy : copy.GetComponent(original.GetType());
         }
 

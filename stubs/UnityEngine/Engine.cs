@@ -161,7 +161,7 @@ namespace UnityEngine
                 GameObject g = t.gameObject;
                 foreach (Component c in g.components.ToList())
                 {
-                    bool active = g.activeInHierarchy && c.gameObject == g && !c.destroyed;
+                    bool active = g.activeInHierarchy && !c.destroyed;
                     if (active && !c.awoken) { c.awoken = true; Send(c, "Awake"); }
                     bool live = g.activeInHierarchy && !c.destroyed && (!(c is Behaviour b) || b.enabled);
                     if (live && !c.live) { c.live = true; Send(c, "OnEnable"); }
@@ -170,7 +170,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Activate(GameObject go) { Refresh(go); }
 
         internal static void DestroyTree(GameObject go)
         {
