@@ -135,10 +135,11 @@ public static class Assets
         control.shieldStayTime = 10; control.magnetStayTime = 10; control.magnetGoldMoveDis = 40;
         control.runClip = Run; control.collisionClip = Collision; control.getGoldClip = GetGold;
         control.shadowTransform = Obj("Shadow", moto.transform).transform;
-        control.fxShield = new MotoControl.ItemFX { stayFX = Fx("ShieldStay", moto.transform), pickupFX = Fx("ShieldPickup", moto.transform), breakFX = Fx("ShieldBreak", moto.transform) };
-        control.fxMagnet = new MotoControl.ItemFX { stayFX = Fx("MagnetStay", moto.transform), pickupFX = Fx("MagnetPickup", moto.transform), breakFX = Fx("MagnetBreak", moto.transform) };
-        control.fxCoin = new MotoControl.ItemFX { pickupFX = Fx("CoinPickup", moto.transform) };
-        control.fxSkill = Fx("Skill", moto.transform);
+        Transform fx = Obj("FX", moto.transform).transform;
+        control.fxShield = new MotoControl.ItemFX { stayFX = Fx("ShieldStay", fx), pickupFX = Fx("ShieldPickup", fx), breakFX = Fx("ShieldBreak", fx) };
+        control.fxMagnet = new MotoControl.ItemFX { stayFX = Fx("MagnetStay", fx), pickupFX = Fx("MagnetPickup", fx), breakFX = Fx("MagnetBreak", fx) };
+        control.fxCoin = new MotoControl.ItemFX { pickupFX = Fx("CoinPickup", fx) };
+        control.fxSkill = Fx("Skill", fx);
         if (withDashboard)
         {
             control.hasHeadstock = control.hasDashboard = true;

@@ -249,6 +249,8 @@ public static class Scenes
         jump.AddComponent<GestureTouchInputControl>();
         guide.speedUpTransform = speedUp.transform;
         guide.jumpTransform = jump.transform;
+        speedUp.SetActive(false);
+        jump.SetActive(false);
         guide.animalSkillGuides = new List<GuideDlg.AnimalSkill>();
         string[] skills = { "Eats the riders it runs into", "Jumps higher", "Rushes through riders and obstacles" };
         for (int i = 1; i < Motos.Length; i++)

@@ -43,13 +43,16 @@ public class GameJobsTests
     }
 
     [Fact]
-    public void SteeringIntoGoldPicksItUp()
+    public void SteeringIntoItemsPicksThemUp()
     {
         using (var s = new PlayerSession())
         {
-            string output = s.Run(FirstRun + "press Right\nrun 0.6\nrelease Right\nrun 6\nshow /GameUI/Title/Gold\n", 2);
+            string output = s.Run(FirstRun + "run 21.5\npress Right\nrun 0.5\nrelease Right\nrun 5\nshow MyMoto/FX\nshow /GameUI/Title/Gold\nrun 4.8\nshow MyMoto\n", 3);
             Assert.Contains("[audio] get_gold plays", output);
-            Assert.Contains("Gold \"10\"", After(output, "show /GameUI/Title/Gold"));
+            Assert.Matches("ShieldStay\n(.*\n)*  MagnetStay", After(output, "show MyMoto/FX"));
+            Assert.Matches("Gold \"1[0-9]0\"", After(output, "show /GameUI/Title/Gold"));
+            Assert.DoesNotContain("ShieldStay", After(output, "show MyMoto"));
+            Assert.DoesNotContain("[audio] collision", output);
         }
     }
 

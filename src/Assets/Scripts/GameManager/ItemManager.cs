@@ -154,7 +154,7 @@ public class ItemManager : MonoBehaviour
             //是否达到生成概率
             if (UnityEngine.Random.Range(0f, 1f) > itemGenerateProbabilitys[i])
             {
-                return;
+                break;
             }
             int itemsIndex = -1;
             //概率
