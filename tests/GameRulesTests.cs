@@ -103,6 +103,26 @@ public class GameRulesTests : IDisposable
         Assert.True(Shown("WatchAdDlg"));
     }
 
+    [Fact]
+    public void SteeringIsScaledByTheTiltSensitivityAndKeepsToTheRoad()
+    {
+        MotoControl moto = Ride();
+        LocalDB.gravitySensor = 1;
+        Program.Execute("press Right");
+        Engine.Run(0.5f);
+        Program.Execute("release Right");
+        Assert.InRange(moto.transform.position.x, 2.5f, 3.5f);
+        LocalDB.gravitySensor = 0.25f;
+        Program.Execute("press Left");
+        Engine.Run(0.5f);
+        Program.Execute("release Left");
+        Assert.InRange(moto.transform.position.x, 1.8f, 2.7f);
+        LocalDB.gravitySensor = 0.5f;
+        Program.Execute("press Right");
+        Engine.Run(3);
+        Assert.InRange(moto.transform.position.x, 6, GameScene.Instance.roadHalfSize);
+    }
+
     /// <summary>Only that type of item comes up.</summary>
     static void Only(ItemManager items, ItemControl.ItemType type)
     {
@@ -171,7 +191,7 @@ public class GameRulesTests : IDisposable
     }
 
     [Fact]
-    public void GoalsRefillTheTimeAndEverySecondGoalRunsTheSpecialModeForItsTime()
+    public void GoalsRefillTheTimeEverySecondGoalRunsTheSpecialModeAndTheRoadComesRound()
     {
         MotoControl moto = Ride();
         Game game = Game.Instance;
@@ -206,6 +226,10 @@ public class GameRulesTests : IDisposable
         Assert.InRange(ui.GameUIDistanceToGoNum, 1150, 1200);
         Engine.Run(3);
         Assert.False(Shown("NpcGoldCar"));
+        float cameraZ = game.transform.position.z;
+        var roads = GameScene.Instance.scenes.Where(r => r.gameObject.activeSelf).ToList();
+        Assert.Equal(2, roads.Count);
+        Assert.Contains(roads, r => r.transform.position.z <= cameraZ && cameraZ < r.transform.position.z + r.sceneLength);
     }
 
     [Fact]
@@ -362,8 +386,9 @@ public class GameRulesTests : IDisposable
         Program.Execute("click WatchAdDlg/Yes");
         Engine.Run(5);
         Assert.Equal(Game.GameState.Run, Game.Instance.NowGameState);
-        Place(ItemControl.ItemType.Obstacle);
+        ItemControl bomb = Place(ItemControl.ItemType.Bomb);
         Engine.Run(3);
+        Assert.True(bomb.transform.Find("CFXM2_WWExplosion").gameObject.activeSelf);
         Assert.False(Shown("WatchAdDlg"));
         Assert.True(Shown("DlgOver"));
         Program.Execute("click DlgOver/Panel/Restart");
