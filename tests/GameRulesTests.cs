@@ -212,7 +212,10 @@ public class GameRulesTests : IDisposable
         while (game.NowGameState == Game.GameState.Run) Engine.Frame();
         Assert.Equal(Game.GameState.WaitSpecialModel, game.NowGameState);
         Assert.Equal("15.00", ui.rewardTimeNumLabel.text);
-        Engine.Run(5.1f);
+        var colors = new HashSet<Color>();
+        for (int i = 0; i < 15; i++, Engine.Frame()) colors.Add(ui.rewardTimeTransform.GetComponent<UnityEngine.UI.Text>().color);
+        Assert.Equal(2, colors.Count);
+        Engine.Run(4.6f);
         Assert.Equal(Game.GameState.SpecialModel, game.NowGameState);
         Assert.True(Shown("NpcGoldCar"));
         Assert.Equal(0, game.gold);
