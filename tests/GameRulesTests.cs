@@ -5,16 +5,12 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The rules the game's jobs rest on, in the player's Game_shu in this process.</summary>
-public class GameRulesTests : IDisposable
+public class GameRulesTests : InProcessTests
 {
     public GameRulesTests()
     {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PlayerSession.InProcessPrefs);
-        Engine.Reset();
         UnityEngine.Random.InitState(1);
     }
-
-    public void Dispose() { Engine.Reset(); }
 
     /// <summary>Game_shu with the given moto selected and the drive guide seen, once its countdown is over.</summary>
     static MotoControl Ride(int moto = 0)

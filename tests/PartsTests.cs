@@ -5,15 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The parts that scenes attach, on the engine stand-in in this process.</summary>
-public class PartsTests : IDisposable
+public class PartsTests : InProcessTests
 {
-    public PartsTests()
-    {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PlayerSession.InProcessPrefs);
-        Engine.Reset();
-    }
-    public void Dispose() { Engine.Reset(); }
-
     static T Part<T>(string name = "part") where T : Component { return new GameObject(name).AddComponent<T>(); }
 
     [Fact]

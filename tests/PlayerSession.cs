@@ -12,9 +12,6 @@ public sealed class PlayerSession : IDisposable
     public const string ToGame = ToSelection + "click SelectCarDlg/Play\nrun 4\n";
     public const string FirstRun = ToGame + "swipe up\n";
 
-    /// <summary>The PlayerPrefs file of the tests that run parts in this process: new for each test run.</summary>
-    public static readonly string InProcessPrefs = Path.Combine(Path.GetTempPath(), "dm3d-" + Guid.NewGuid() + ".json");
-
     public readonly string Prefs = Path.Combine(Path.GetTempPath(), "dm3d-" + Guid.NewGuid() + ".json");
 
     public string Run(string commands, int seed = 1)

@@ -4,16 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The rules the menu's jobs rest on: ranks, unlock bits, the saved selection, the reinforced lists.</summary>
-public class RulesTests : IDisposable
+public class RulesTests : InProcessTests
 {
-    public RulesTests()
-    {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PlayerSession.InProcessPrefs);
-        Engine.Reset();
-    }
-
-    public void Dispose() { Engine.Reset(); }
-
     [Fact]
     public void TheRankListIsSortedBestFirstAndCutToItsSize()
     {
