@@ -93,8 +93,8 @@ public static class Assets
         item.AddComponent<ItemControl>().itemType = type;
         if (type == ItemControl.ItemType.Obstacle)
         {
-            Box(item, 2, 2, 1, true);
-            item.AddComponent<Renderer>().size = new Vector3(2, 2, 1);
+            Box(item, 2, 1, 1, true);
+            item.AddComponent<Renderer>().size = new Vector3(2, 1, 1);
         }
         else Box(item, 1, 1, 1, true);
         if (type == ItemControl.ItemType.Bomb)

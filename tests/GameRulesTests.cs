@@ -117,6 +117,12 @@ public class GameRulesTests : InProcessTests
         Program.Execute("press Right");
         Engine.Run(3);
         Assert.InRange(moto.transform.position.x, 6, GameScene.Instance.roadHalfSize);
+        Program.Execute("release Right");
+        Place(ItemControl.ItemType.Change, moto.transform.position.x).changeItem = ItemManager.Instance.changeItems[1];
+        Engine.Run(1);
+        Program.Execute("press Left");
+        Engine.Run(4);
+        Assert.InRange(Game.Instance.myMotoControl.transform.position.x, -GameScene.Instance.roadHalfSize, -6);
     }
 
     /// <summary>Only that type of item comes up.</summary>
@@ -131,7 +137,7 @@ public class GameRulesTests : InProcessTests
     }
 
     [Fact]
-    public void ItemsComeInRowsOnFreeLanesOnceEachIntervalWithGoldOverObstacles()
+    public void ItemsComeInRowsOnFreeLanesOnceEachIntervalWithGoldOverObstaclesThatAJumpClears()
     {
         MotoControl moto = Ride();
         ItemManager items = ItemManager.Instance;
@@ -151,7 +157,7 @@ public class GameRulesTests : InProcessTests
             Assert.Equal(z, obstacle.position.z, 3);
             var golds = items.activeItems.Where(i => i.itemType == ItemControl.ItemType.Gold && i.transform.position.x == obstacle.position.x).ToList();
             Assert.Equal(new[] { z - 10, z - 5, z, z + 5, z + 10 }, golds.Select(g => (float)Math.Round(g.transform.position.z, 3)));
-            Assert.Equal(new[] { 1f, 2, 3, 2, 1 }, golds.Select(g => g.transform.position.y));
+            Assert.Equal(new[] { 1f, 1.5f, 2, 1.5f, 1 }, golds.Select(g => g.transform.position.y));
         }
         items.GenerateItems();
         Assert.Equal(12, items.activeItems.Count);
@@ -161,6 +167,15 @@ public class GameRulesTests : InProcessTests
         items.GenerateItems();
         items.GenerateItems();
         Assert.Equal(18, items.activeItems.Count);
+
+        Engine.Run(3);
+        Transform last = items.activeObstacles.Last();
+        moto.transform.position = new Vector3(last.position.x, 0, last.position.z - 12);
+        float gold = Game.Instance.gold;
+        Program.Execute("swipe up");
+        Engine.Run(1.5f);
+        Assert.Equal(Game.GameState.Run, Game.Instance.NowGameState);
+        Assert.Equal(gold + 50, Game.Instance.gold);
     }
 
     [Fact]
@@ -373,6 +388,11 @@ public class GameRulesTests : InProcessTests
         Engine.Run(1);
         Assert.Equal("Rabbit(Clone)", Game.Instance.myMotoControl.name);
         Assert.False(Shown("RabbitGuide"));
+        Program.Execute("click /GameUI/Pause");
+        Program.Execute("click DlgPause/Restart");
+        Engine.Run(4);
+        Assert.False(Shown("Rabbit(Clone)"));
+        Assert.Equal(0, GameUI.Instance.GameUIEnergySlider);
     }
 
     [Fact]

@@ -39,13 +39,17 @@ public class PartsTests : InProcessTests
         var sensor = Part<GravitySensorControl>();
         sensor.leftInput = Part<ControlInput>("Left");
         sensor.rightInput = Part<ControlInput>("Right");
+        sensor.leftInput.maxValue = 0.5f;
         Input.acceleration = new Vector3(0.15f, 0, 0);
         Engine.Run(0.1f);
         Assert.Equal(0.5f, sensor.rightInput.inputValue, 3);
         Assert.Equal(0, sensor.leftInput.inputValue);
+        Input.acceleration = new Vector3(-0.15f, 0, 0);
+        Engine.Run(0.1f);
+        Assert.Equal(0.25f, sensor.leftInput.inputValue, 3);
         Input.acceleration = new Vector3(-0.6f, 0, 0);
         Engine.Run(0.1f);
-        Assert.Equal(1, sensor.leftInput.inputValue);
+        Assert.Equal(0.5f, sensor.leftInput.inputValue);
         Assert.Equal(0, sensor.rightInput.inputValue);
         Input.acceleration = Vector3.zero;
         Engine.Run(0.1f);

@@ -13,7 +13,8 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : _deltaTime; } internal set { _deltaTime = value; } }
         public static float time { get; internal set; }
-        public static float realtimeSinceStartup { get { return time; } }
+        static readonly System.Diagnostics.Stopwatch sinceStartup = System.Diagnostics.Stopwatch.StartNew();
+        public static float realtimeSinceStartup { get { return (float)sinceStartup.Elapsed.TotalSeconds; } }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;
         internal static void Reset() { time = 0; frameCount = 0; inFixedStep = false; }

@@ -41,7 +41,7 @@ public class GravitySensorControl : ControlInput {
         }
         else if (Input.acceleration.x < -0.01)
         {
-            leftInput.inputValue = -Input.acceleration.x * (rightInput.maxValue / Global.Instance.maxGravitySensorAngle);
+            leftInput.inputValue = -Input.acceleration.x * (leftInput.maxValue / Global.Instance.maxGravitySensorAngle);
             if ((leftInput.maxValue > 0 && leftInput.inputValue > leftInput.maxValue) || (leftInput.maxValue < 0 && leftInput.inputValue < leftInput.maxValue))
             {
                 leftInput.inputValue = leftInput.maxValue;

@@ -592,6 +592,7 @@ public class Game : MonoBehaviour
     }
 
     public void Dispose(){
+        DestroyChangeGameObject();
         GameScene.Instance.DestroyGameScene();
         NpcCarManager.Instance.ClearActiveCars();
         ItemManager.Instance.ClearActiveItems();

@@ -475,6 +475,7 @@ public class MotoControl : MonoBehaviour
         {
             trans.Translate(new Vector3(0, 0, MotoMoveSpeed) * Time.deltaTime);
         }
+        trans.position = new Vector3(Mathf.Clamp(trans.position.x, -GameScene.Instance.roadHalfSize, GameScene.Instance.roadHalfSize), trans.position.y, trans.position.z);
 
         if (hasHeadstock == false)
         {
