@@ -61,7 +61,7 @@ public class GameJobsTests
     {
         using (var s = new PlayerSession())
         {
-            string output = s.Run(FirstRun + "tilt 0.3\nrun 0.3\ntilt 0\nrun 30\nshow /GameUI/GameDlg\nclick WatchAdDlg/Yes\nrun 2\nshow /GameUI/Title/Distance\nrun 2\nshow /GameUI/Title/Distance\n", 2);
+            string output = s.Run(FirstRun + "tilt 0.3\nrun 0.3\ntilt 0\nrun 30\nshow /GameUI/GameDlg\nclick WatchAdDlg/Yes\nrun 2\nshow /GameUI/Title/Distance\nrun 2\nshow /GameUI/Title/Distance\n", 1);
             Assert.Contains("[audio] collision plays", output);
             Assert.Contains("WatchAdDlg\n    Yes\n    No", After(output, "show /GameUI/GameDlg"));
             Assert.Contains("[RiseSdk] ShowRewardAd(300)", output);

@@ -176,6 +176,13 @@ public class GameRulesTests : InProcessTests
         Engine.Run(1.5f);
         Assert.Equal(Game.GameState.Run, Game.Instance.NowGameState);
         Assert.Equal(gold + 50, Game.Instance.gold);
+
+        items.ClearActiveItems();
+        items.rowGoldNum = 4;
+        items.itemGenerateProbabilitys = new List<float> { 1 };
+        moto.transform.position += new Vector3(0, 0, items.itemGenerateIntervalDis);
+        items.GenerateItems();
+        Assert.Equal(new[] { 1f, 2, 1, 1 }, items.activeItems.Where(i => i.itemType == ItemControl.ItemType.Gold).Select(g => g.transform.position.y));
     }
 
     [Fact]
@@ -190,6 +197,13 @@ public class GameRulesTests : InProcessTests
         Assert.Equal(10, items.activeItems.Count);
         Assert.All(items.activeItems, i => Assert.Equal(ItemControl.ItemType.Gold, i.itemType));
         Assert.Equal(2, items.activeItems.Select(i => i.transform.position.x).Distinct().Count());
+        moto.transform.position += new Vector3(0, 0, items.itemGenerateIntervalDis);
+        items.GenerateItems(true);
+        foreach (ItemControl gold in items.activeItems.Skip(17)) gold.gameObject.SetActive(false);
+        items.UpdateActiveItems(0);
+        moto.transform.position += new Vector3(0, 0, items.itemGenerateIntervalDis);
+        items.GenerateItems(true);
+        Assert.All(items.activeItems, i => Assert.Equal(ItemControl.ItemType.Gold, i.itemType));
 
         items.ClearActiveItems();
         Only(items, ItemControl.ItemType.Change);
@@ -204,6 +218,7 @@ public class GameRulesTests : InProcessTests
     [Fact]
     public void GoalsRefillTheTimeEverySecondGoalRunsTheSpecialModeAndTheRoadComesRound()
     {
+        UnityEngine.Random.InitState(2);
         MotoControl moto = Ride();
         Game game = Game.Instance;
         GameUI ui = GameUI.Instance;
@@ -351,7 +366,15 @@ public class GameRulesTests : InProcessTests
     public void RidersJumpTheObstaclesInTheirLaneAndThoseLeftBehindGoBackToThePool()
     {
         Ride();
-        NpcCarManager.Instance.npcCarGenerateProbability = 0;
+        NpcCarManager npcs = NpcCarManager.Instance;
+        npcs.npcCarGenerateProbability = 0;
+        npcs.ClearActiveCars();
+        Game.Instance.myMotoControl.transform.position += new Vector3(0, 0, npcs.npcCarGenerateIntervalDis);
+        npcs.GenerateNpcCars();
+        npcs.npcCarGenerateProbability = 1;
+        npcs.GenerateNpcCars();
+        Assert.Empty(npcs.activeNpcCars);
+        npcs.npcCarGenerateProbability = 0;
         NpcCarControl rider = Rider(1.8f, 20);
         Place(ItemControl.ItemType.Obstacle, 1.8f, 32);
         Engine.Run(0.5f);
@@ -389,6 +412,7 @@ public class GameRulesTests : InProcessTests
         Assert.Equal("Rabbit(Clone)", Game.Instance.myMotoControl.name);
         Assert.False(Shown("RabbitGuide"));
         Program.Execute("click /GameUI/Pause");
+        Assert.True(GameObject.Find("DlgPause").GetComponent<PauseDlg>().IsShow());
         Program.Execute("click DlgPause/Restart");
         Engine.Run(4);
         Assert.False(Shown("Rabbit(Clone)"));
@@ -409,7 +433,7 @@ public class GameRulesTests : InProcessTests
         Engine.Run(3);
         Assert.True(bomb.transform.Find("CFXM2_WWExplosion").gameObject.activeSelf);
         Assert.False(Shown("WatchAdDlg"));
-        Assert.True(Shown("DlgOver"));
+        Assert.True(GameObject.Find("DlgOver").GetComponent<OverDlg>().IsShow());
         Program.Execute("click DlgOver/Panel/Restart");
         Engine.Run(4);
         Place(ItemControl.ItemType.Obstacle);

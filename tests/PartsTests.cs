@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using NorvaDex.Utils;
 using UnityEngine;
@@ -14,7 +15,7 @@ public class PartsTests : InProcessTests
     {
         var up = Part<ButtonControl>();
         var down = Part<ButtonControl>();
-        down.maxValue = -1; down.deltaPerSecond = -0.5f;
+        down.maxValue = -1;
         var jump = Part<ButtonControl>();
         jump.simulate = false;
         Engine.Frame();
@@ -54,6 +55,11 @@ public class PartsTests : InProcessTests
         Input.acceleration = Vector3.zero;
         Engine.Run(0.1f);
         Assert.Equal(0, sensor.leftInput.inputValue);
+        sensor.simulate = false;
+        sensor.OnPointerDown(sensor);
+        Assert.Equal(1, sensor.inputValue);
+        sensor.OnPointerUp(sensor);
+        Assert.Equal(0, sensor.inputValue);
     }
 
     [Fact]
@@ -239,6 +245,22 @@ public class PartsTests : InProcessTests
         Assert.Contains("[RiseSdk] ShowMore", log.ToString());
         quit.OnBtnClick(new GameObject("confirmBtn"));
         Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void AudioManagerPlaysTheSoundAndMusicOfTheNamePastAnEntryWithoutAClip()
+    {
+        var go = new GameObject("AudioManager");
+        go.SetActive(false);
+        var audio = go.AddComponent<AudioManager>();
+        audio.sounds = new List<AudioManager.AudioSet> { new AudioManager.AudioSet(), new AudioManager.AudioSet { clip = new AudioClip { name = "Click" } }, new AudioManager.AudioSet { clip = new AudioClip { name = "GameStart" } } };
+        audio.musics = new List<AudioManager.AudioSet> { new AudioManager.AudioSet(), new AudioManager.AudioSet { clip = new AudioClip { name = "GameBG1" }, loop = true } };
+        go.SetActive(true);
+        audio.PlaySound("GameStart");
+        audio.PlayMusic("GameBG1");
+        Assert.True(go.transform.Find("Sound/GameStart").GetComponent<AudioSource>().isPlaying);
+        Assert.False(go.transform.Find("Sound/Click").GetComponent<AudioSource>().isPlaying);
+        Assert.True(go.transform.Find("Music/GameBG1").GetComponent<AudioSource>().isPlaying);
     }
 
     [Fact]

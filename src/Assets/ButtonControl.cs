@@ -40,7 +40,7 @@ public class ButtonControl : ControlInput
     {
         if(mainInput.isPressed)
         {
-            mainInput.inputValue += deltaPerSecond * Time.deltaTime;
+            mainInput.inputValue += Mathf.Sign(mainInput.maxValue) * deltaPerSecond * Time.deltaTime;
 
             if (mainInput.maxValue > 0 && mainInput.inputValue > mainInput.maxValue
                 || mainInput.maxValue < 0 && mainInput.inputValue < mainInput.maxValue)
@@ -50,7 +50,7 @@ public class ButtonControl : ControlInput
         }
         else
         {
-            mainInput.inputValue -= deltaPerSecond * Time.deltaTime;
+            mainInput.inputValue -= Mathf.Sign(mainInput.maxValue) * deltaPerSecond * Time.deltaTime;
 
             if(mainInput.maxValue > 0 && mainInput.inputValue < 0
                 || mainInput.maxValue < 0 && mainInput.inputValue > 0)

@@ -144,6 +144,7 @@ public class NpcCarManager : MonoBehaviour
         }
         if (Random.Range(0.0f, 1.0f) > npcCarGenerateProbability)
         {
+            lastPos = Game.Instance.myMotoControl.transform.position.z;
             return;
         }
 
@@ -163,7 +164,7 @@ public class NpcCarManager : MonoBehaviour
             }
             if (randomNpcCarIndex == -1)
             {
-                return;
+                break;
             }
             NpcCarControl npc = null;
             for (int j = 0; j < singleNpcCarNum; j++)

@@ -67,9 +67,9 @@ public class OverDlg : BasePopupUI {
 
     public bool IsShow() {
 		if (gameObject && gameObject.activeSelf)
-			return false;
-		else
 			return true;
+		else
+			return false;
 	}
 
 	public void BtnOnClick(GameObject obj) {

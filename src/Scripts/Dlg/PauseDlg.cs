@@ -19,9 +19,9 @@ public class PauseDlg : BasePopupUI {
 
     public bool IsShow() {
 		if ( gameObject && gameObject.activeSelf )
-			return false;
-		else
 			return true;
+		else
+			return false;
 	}
 
 	override public void Show() {

@@ -84,7 +84,8 @@ public class GameScene : MonoBehaviour
 
     public static GameObject LoadGameObject(string name)
     {
-        GameObject gameObj = Instantiate(Resources.Load(name)) as GameObject;
+        Object asset = Resources.Load(name);
+        GameObject gameObj = asset == null ? null : Instantiate(asset) as GameObject;
         if (gameObj == null)
         {
             Debug.LogError("The gameObject " + name + " doesn't exist in the Resource fold, please check the resource.");

@@ -39,7 +39,7 @@ public class GestureTouchInputControl : ControlInput {
         }
         if (Input.touchCount > 0 && touchNoneIndex >= 0 && touchNoneIndex < Input.touchCount && isPressed)
         {
-            if (Input.GetTouch(touchNoneIndex).phase == TouchPhase.Ended)
+            if (Input.GetTouch(touchNoneIndex).phase == TouchPhase.Ended || Input.GetTouch(touchNoneIndex).phase == TouchPhase.Canceled)
             {
                 touchNoneIndex = -1;
                 isPressed = false;

@@ -19,7 +19,7 @@ public class GravitySensorControl : ControlInput {
         mainInput.isPressed = false;
         if (!simulate)
         {
-            mainInput.inputValue = mainInput.maxValue;
+            mainInput.inputValue = 0;
         }
     }
 

@@ -284,7 +284,7 @@ public class ItemManager : MonoBehaviour
         //该排金币是否全部生成
         for (int i = 0; i < rowGoldNum; i++)
         {
-            if (allItems[activeItemsindex + i].gameObject.activeSelf)
+            if (allItems[activeItemsindex + i].gameObject.activeSelf || allItems[activeItemsindex + i].itemType != ItemControl.ItemType.Gold)
             {
                 return;
             }
@@ -314,6 +314,7 @@ public class ItemManager : MonoBehaviour
             coordinatesY.Add(obstacle.GetComponent<Renderer>().bounds.size.y);
             coordinatesY2.Reverse();
             coordinatesY.AddRange(coordinatesY2);
+            if (rowGoldNum % 2 == 0) coordinatesY.Add(0);
         }
         for (int i = 0; i < rowGoldNum; i++)
         {

@@ -803,7 +803,7 @@ public class MotoControl : MonoBehaviour
             }
             if (mySkillType == SkillType.Eat)
             {
-                SetSkillFX(true);
+                SetSkillFX(false);
             }
         }
         else
@@ -845,7 +845,7 @@ public class MotoControl : MonoBehaviour
                 fxMagnet.stayFX.gameObject.SetActive(false);
                 if (fxMagnet.breakFX != null)
                 {
-                    fxMagnet.breakFX.gameObject.SetActive(false);
+                    fxMagnet.breakFX.gameObject.SetActive(true);
                     fxMagnet.breakFX.GetComponent<ParticleSystem>().Play();
                 }
             }
@@ -876,7 +876,7 @@ public class MotoControl : MonoBehaviour
                 fxShield.stayFX.gameObject.SetActive(false);
                 if (fxShield.breakFX != null)
                 {
-                    fxShield.breakFX.gameObject.SetActive(false);
+                    fxShield.breakFX.gameObject.SetActive(true);
                     fxShield.breakFX.GetComponent<ParticleSystem>().Play();
                 }
             }

@@ -131,7 +131,7 @@ public class GameMediator : Mediator
                 Game.Instance.RestartGame();
                 break;
             case "pauseGame":
-                if (over.IsShow() && pause.IsShow())
+                if (!over.IsShow() && !pause.IsShow())
                 {
                     pause.Show();
                 }

@@ -65,6 +65,7 @@ public class AudioManager : MonoBehaviour
     /// 动态创建的可播放音乐列表
     /// </summary>
     private List<AudioSource> createdSounds = new List<AudioSource>();
+    private List<float> createdSoundVolumes = new List<float>();
 
     // 单例
     private static AudioManager _instance = null;
@@ -137,7 +138,10 @@ public class AudioManager : MonoBehaviour
             var name = trans.GetChild(i).name;
             if (name.StartsWith("Sound") || name.StartsWith("Music"))
             {
-                Destroy(trans.GetChild(i).gameObject);
+                if (Application.isPlaying)
+                    Destroy(trans.GetChild(i).gameObject);
+                else
+                    DestroyImmediate(trans.GetChild(i).gameObject);
             }
         }
 
@@ -218,18 +222,18 @@ public class AudioManager : MonoBehaviour
         for (int i = 0; i < count; ++i)
         {
             if (null == sounds[i].clip)
-                continue;
-
-            soundNames.Add(sounds[i].clip.name);
+                soundNames.Add(null);
+            else
+                soundNames.Add(sounds[i].clip.name);
         }
 
         count = musics.Count;
         for (int i = 0; i < count; ++i)
         {
             if (null == musics[i].clip)
-                continue;
-
-            musicNames.Add(musics[i].clip.name);
+                musicNames.Add(null);
+            else
+                musicNames.Add(musics[i].clip.name);
         }
     }
 
@@ -413,6 +417,7 @@ public class AudioManager : MonoBehaviour
             audioSrc.Play();
 
         createdSounds.Add(audioSrc);
+        createdSoundVolumes.Add(volume);
 
         return audioSrc;
     }
@@ -548,7 +553,7 @@ public class AudioManager : MonoBehaviour
             source = createdSounds[i];
             if (null != source)
             {
-                source.volume = volume;
+                source.volume = createdSoundVolumes[i] * volume;
             }
         }
     }

@@ -226,7 +226,11 @@ public class AutoRotate : MonoBehaviour
 
         foreach (T collider in colliders)
         {
-            if (collider != null) GameObject.Destroy(collider);
+            if (collider != null)
+            {
+                if (Application.isPlaying) GameObject.Destroy(collider);
+                else GameObject.DestroyImmediate(collider);
+            }
         }
     }
 }
