@@ -199,7 +199,7 @@ public class PartsTests : InProcessTests
         string text = log.ToString();
         Assert.Contains("\"name\":\"testuser\",\"score\":1000,\"flag\":true", text);
         Assert.Contains("TestObj\nFastJson deserialize time", text);
-        Assert.Contains("LitJsonX.JsonData\nLitJson deserialize time", text);
+        Assert.Contains("LitJson.JsonData\nLitJson deserialize time", text);
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using NorvaDex.Json;
-using LitJsonX;
+using LitJson;
 
 // 测试 FastJson 和 LitJson
 public class TestJson : MonoBehaviour

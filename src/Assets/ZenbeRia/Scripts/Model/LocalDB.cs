@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
-using LitJsonX;
+using LitJson;
 using System;
 
 public sealed class LocalDB

@@ -1,9 +1,9 @@
-// A small replacement for LitJsonX, written from its callers and handing on to Newtonsoft.Json.
+// A small replacement for LitJson, written from its callers and handing on to Newtonsoft.Json.
 using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace LitJsonX
+namespace LitJson
 {
     /// <summary>A parsed JSON value: an object read by key, or a string or number read by a cast.</summary>
     [JsonConverter(typeof(JsonDataConverter))]
