@@ -137,7 +137,6 @@ public class SelectCarDlg: BaseUI {
 	}
 
 	private void OnEnable() {
-		var selectCarHolder = this.transform;
 		this.attributesArray = new Transform[this.attributesPanel.childCount];
 		for (int i = 0; i < this.attributesPanel.childCount; i++) {
 			this.attributesPanel.GetChild(i).gameObject.SetActive(false);

@@ -124,8 +124,7 @@ namespace NorvaDex.Utils
 
                 if (pool != null)
                 {
-                    int oBJSize = GetSize(key);
-                    int over = pool.Count - oBJSize;
+                    int over = pool.Count - GetSize(key);
 
                     int index = 0;
                     while (over-- > 0)

@@ -445,7 +445,7 @@ public class Game : MonoBehaviour
             DestroyImmediate(myMoto);
         }
         selectCar = LocalDB.selectCar;
-        myMoto = Instantiate(Global.Instance.motos[selectCar].prefab) as GameObject;
+        myMoto = Instantiate(Global.Instance.motos[selectCar].prefab);
         myMoto.name = "MyMoto";
         myMotoControl = myMoto.GetComponent<MotoControl>();
         myMotoControlBackup = myMotoControl;
@@ -462,7 +462,7 @@ public class Game : MonoBehaviour
         for(int i = 0; i < Global.Instance.motos.Count; i++){
             if(Global.Instance.motos[i].type == changeItem.changeType && Global.Instance.motos[selectCar].type != changeItem.changeType){
                 selectCar = i;
-                go = Instantiate(Global.Instance.motos[i].prefab) as GameObject;
+                go = Instantiate(Global.Instance.motos[i].prefab);
                 break;
             }
         }

@@ -125,7 +125,7 @@ public class GameScene : MonoBehaviour
         allCheckTransforms = new List<Transform>();
         for (int i = 0; i < checkPointPrefabs.Count; i++)
         {
-            GameObject checkPointPrefab = (GameObject)Instantiate(checkPointPrefabs[i]);
+            GameObject checkPointPrefab = Instantiate(checkPointPrefabs[i]);
             checkPointPrefab.transform.parent = transform;
             checkPointPrefab.name = checkPointPrefabs[i].name + i;
             checkPointPrefab.SetActive(false);

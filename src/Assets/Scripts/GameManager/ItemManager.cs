@@ -104,7 +104,7 @@ public class ItemManager : MonoBehaviour
         {
             for (int j = 0; j < items[i].createNum; j++)
             {
-                GameObject itemPrefab = (GameObject)Instantiate(items[i].itemPrefab);
+                GameObject itemPrefab = Instantiate(items[i].itemPrefab);
                 itemPrefab.transform.parent = transform;
                 itemPrefab.name = items[i].itemPrefab.name + j;
                 itemPrefab.SetActive(false);
@@ -121,7 +121,7 @@ public class ItemManager : MonoBehaviour
         {
             for (int j = 0; j < specialModelItems[i].createNum; j++)
             {
-                GameObject itemPrefab = (GameObject)Instantiate(specialModelItems[i].itemPrefab);
+                GameObject itemPrefab = Instantiate(specialModelItems[i].itemPrefab);
                 itemPrefab.transform.parent = transform;
                 itemPrefab.name = specialModelItems[i].itemPrefab.name + j;
                 itemPrefab.SetActive(false);

@@ -56,8 +56,7 @@ public class MotoControl : MonoBehaviour
 
             if (_motoMoveSpeed != value)
             {
-                float maxSpeed = maxMotoSpeed;
-                value = value > maxSpeed ? maxSpeed : (value < 0f ? 0f : value);
+                value = value > maxMotoSpeed ? maxMotoSpeed : (value < 0f ? 0f : value);
                 _motoMoveSpeed = value;
             }
             else
