@@ -142,10 +142,10 @@ public class NpcCarControl : MonoBehaviour
         }
         if (isJump)
         {
-            float v0 = -10.0f;
+            float g = -10.0f;
             jumpTime += Time.deltaTime;
-            float halfg = 1f * -v0 / 2;
-            float y = (halfg + v0 * jumpTime / 2) * jumpTime;
+            float halfg = 1f * -g / 2;
+            float y = (halfg + g * jumpTime / 2) * jumpTime;
             transform.position = new Vector3(transform.position.x, y, transform.position.z);
         }
         if (transform.position.y <= 0)

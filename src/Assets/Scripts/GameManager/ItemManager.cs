@@ -378,13 +378,13 @@ public class ItemManager : MonoBehaviour
     /// <param name="moveDis"></param>
     public void SetGoldsMove(bool isMove, Transform moveTarget, float moveDis)
     {
-        List<ItemControl> amoGolds = GetItems(ItemControl.ItemType.Gold);
-        for (int i = 0; i < amoGolds.Count; i++)
+        List<ItemControl> activeGolds = GetItems(ItemControl.ItemType.Gold);
+        for (int i = 0; i < activeGolds.Count; i++)
         {
-            if (amoGolds[i].transform.position.z - moveTarget.position.z < moveDis)
+            if (activeGolds[i].transform.position.z - moveTarget.position.z < moveDis)
             {
-                amoGolds[i].isMagnet = true;
-                amoGolds[i].moveTarget = moveTarget;
+                activeGolds[i].isMagnet = true;
+                activeGolds[i].moveTarget = moveTarget;
             }
         }
     }

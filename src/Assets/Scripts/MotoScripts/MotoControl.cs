@@ -215,7 +215,7 @@ public class MotoControl : MonoBehaviour
     private static Vector3 motoinitEulerAngle;                  //MotoControl物体的初始角度
     private Vector3 motoHeadstockInitEulerAngle;                //MotoControl物体的头手柄初始角度
 
-    private Transform motoDashboardNneedle;                     //仪表盘的指针
+    private Transform motoDashboardNeedle;                      //仪表盘的指针
     private Transform motoDashboardDisplay;                     //仪表盘的显示
 
     private Rigidbody motoRigidbody;                            //MotoControl物体的刚体
@@ -340,7 +340,7 @@ public class MotoControl : MonoBehaviour
 
         if (hasHeadstock == true && hasDashboard == true)
         {
-            motoDashboardNneedle = motoHeadstock.Find("Dashboard/Needle");
+            motoDashboardNeedle = motoHeadstock.Find("Dashboard/Needle");
             motoDashboardDisplay = motoHeadstock.Find("Dashboard/Display");
         }
         motoInitPos = trans.position;
@@ -975,9 +975,9 @@ public class MotoControl : MonoBehaviour
     private void UpdateDashboardSpeed()
     {
         float deltaAngle = (Mathf.Abs(minNeedleAngle) + Mathf.Abs(maxNeedleAngle)) / maxMotoSpeed;
-        Vector3 rotation = motoDashboardNneedle.localEulerAngles;
+        Vector3 rotation = motoDashboardNeedle.localEulerAngles;
         rotation.z = minNeedleAngle + MotoMoveSpeed * deltaAngle;
-        motoDashboardNneedle.localEulerAngles = rotation;
+        motoDashboardNeedle.localEulerAngles = rotation;
 
         motoDashboardDisplay.GetComponent<Text>().text = ((int)MotoMoveSpeed).ToString();
     }
